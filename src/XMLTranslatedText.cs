@@ -1,0 +1,9 @@
+using System.Xml.Serialization;
+using UnityEngine;
+
+
+public class XMLTranslatedText
+{
+
+
+}
