@@ -6,8 +6,8 @@ public class GameProgressBarLines : MonoBehaviour
     {
         for (int i = 0; i < transform.childCount; i++)
         {
-            // Shows children up to Star1Score / 100 + 2; a Star1Score of 300 shows indices 0 to 5.
-            transform.GetChild(i).gameObject.SetActive(i <= (GameManager.Instance.currentLevel.starsScores.Star1Score / 100f + 2f));
+            // Shows children up to firstStar / 100 + 2; a firstStar of 300 shows indices 0 to 5.
+            transform.GetChild(i).gameObject.SetActive(i <= (GameManager.Instance.currentLevel.starsScores.firstStar / 100f + 2f));
         }
     }
 

@@ -1,4 +1,3 @@
-using String_Extension;
 using UnityEngine;
 
 public class QuestsMenu : MonoBehaviour
