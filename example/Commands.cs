@@ -77,9 +77,13 @@ public static class Commands
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-    /// <summary>A number, true/false, or another object's name: its Collider, or a Collision with it for OnCollisionEnter.</summary>
+    /// <summary>
+    /// A number, true/false, or another object's name: its Collider, or a Collision with it for
+    /// OnCollisionEnter. An animation event (Event_...) carries a blank clip of the typed name.
+    /// </summary>
     static object Value(string message, string word, GameObject target)
     {
+        if (message.StartsWith("Event_")) return new AnimationEvent { objectReferenceParameter = SceneBuilder.Clip(word) };
         if (double.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out double number)) return number;
         if (bool.TryParse(word, out bool flag)) return flag;
         var other = Find(word);

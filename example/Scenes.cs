@@ -115,7 +115,7 @@ public static class Scenes
         levels.gameObject.Add<LevelDataCopy>();
         Level(levels.transform, 0, new[] { 0, 0, 0, 0, 0, 0 }, 3, 200, shadow, ("Ball1", 1f, -0.66f), ("Ball2", 3f, 0.5f));
         Level(levels.transform, 1, new[] { 2, 1, 3, 0, 0, 0 }, 3, 300, shadow, ("Ball1", 2f, -0.66f), ("Ball10", 3f, 0.8f), ("Ball8", 3.5f, -2f));
-        var level2 = Level(levels.transform, 2, new[] { 0, 0, 0, 0, 1, 0 }, 2, 200, shadow, ("Ball3", 2f, 0f), ("Ball8", 3f, -1.5f));
+        var level2 = Level(levels.transform, 2, new[] { 0, 0, 0, 0, 1, 0 }, 3, 200, shadow, ("Ball3", 2f, 0f), ("Ball8", 3f, -1.5f));
         var zone = Make("WhiteZone", level2.transform, -1.5f, -0.66f);
         var zoneArea = Make("WhiteZoneArea", zone.transform);
         zoneArea.tag = "WhiteZone";
@@ -246,7 +246,7 @@ public static class Scenes
 
     static void MainCamera()
     {
-        var camera = Make("Main Camera", null, 0, 0, -10);
+        var camera = Make("MainCamera", null, 0, 0, -10);
         camera.tag = "MainCamera";
         camera.Add<Camera>();
         camera.Add<CameraAdjustSize>();
