@@ -192,7 +192,7 @@ public static class Scenes
         var extraStars = MakeUI("ExtraStars", ui).Add<ExtraStarsManager>();
         var particles = MakeUI("StarParticles", ui);
         particles.SetActive(false);
-        var star = Make("Star", extraStars.transform);
+        var star = Make("Star", extraStars.transform, 100, 50);
         star.Add<Animator>();
         star.Add<ExtraStar>().Set("particles", particles);
 
