@@ -11,10 +11,12 @@ using UnityEngine;
 /// </summary>
 public static class Commands
 {
-    /// <summary>Registers the scenes, loads the menu and runs its first frame.</summary>
-    public static void Start()
+    /// <summary>Registers the scenes, loads the menu and runs its first frame; a relaunch keeps the saved prefs.</summary>
+    public static void Start(bool relaunch = false)
     {
-        EngineHost.Reset();
+        // The working folder stands for the editor's project folder: LevelDataCopy keeps its file here.
+        System.IO.Directory.CreateDirectory("Assets/Resources");
+        EngineHost.Reset(relaunch);
         Scenes.Register();
         EngineHost.LoadScene(0);
         EngineHost.Frame();
@@ -57,7 +59,10 @@ public static class Commands
         return null;
     }
 
-    /// <summary>An object by name, or by a path of names such as Ball1/Grab(Clone); active ones first.</summary>
+    /// <summary>
+    /// An object by name, or by a path such as Ball1/Grab(Clone) where a later step is a child's name
+    /// or its index (CueShop/Content/2); active ones first.
+    /// </summary>
     public static GameObject Find(string path)
     {
         var names = path.Split('/');
@@ -67,7 +72,8 @@ public static class Commands
             var t = go.transform;
             foreach (var name in names.Skip(1))
             {
-                t = Enumerable.Range(0, t.childCount).Select(t.GetChild).FirstOrDefault(c => c.name == name);
+                t = int.TryParse(name, out int index) ? (index < t.childCount ? t.GetChild(index) : null)
+                    : Enumerable.Range(0, t.childCount).Select(t.GetChild).FirstOrDefault(c => c.name == name);
                 if (t == null) break;
             }
             if (t != null) return t.gameObject;

@@ -406,12 +406,12 @@ public static class Scenes
             item.questID = i;
             var desc = Text("Description", slot.transform);
             desc.gameObject.Add<Localize>();
+            var claim = Button("Claim", slot.transform, item.HandleClaim).transform;
             item.Set("descBox", MakeUI("DescBox", slot.transform).Add<Image>())
                 .Set("descBoxUncompletedImage", Sprite("QuestOpen")).Set("descBoxCompletedImage", Sprite("QuestDone"))
                 .Set("descText", desc).Set("changeInButton", MakeUI("ChangeIn", slot.transform))
-                .Set("easyClaimText", MakeUI("EasyClaim", slot.transform)).Set("hardClaimText", MakeUI("HardClaim", slot.transform))
-                .Set("claimedTimer", MakeUI("ClaimedTimer", slot.transform))
-                .Set("claimButton", Button("Claim", slot.transform, item.HandleClaim).gameObject);
+                .Set("easyClaimText", MakeUI("EasyClaim", claim)).Set("hardClaimText", MakeUI("HardClaim", claim))
+                .Set("claimedTimer", MakeUI("ClaimedTimer", slot.transform)).Set("claimButton", claim.gameObject);
         }
         Text("QuestTimerText", menu.transform).gameObject.Add<QuestTimerText>();
         return menu;

@@ -46,15 +46,19 @@ namespace UnityEngine
         public static void ReleaseMouse(int button = 0) => Input.pendingRelease.Add(button);
         public static void PressKey(KeyCode key) => Input.pendingKeys.Add(key);
 
-        /// <summary>Destroys everything, kept objects too, and empties time, input, prefs and the screen.</summary>
-        public static void Reset()
+        /// <summary>
+        /// Destroys everything, kept objects too, and empties time, input and the screen; the saved
+        /// prefs too, unless the reset stands for the player starting the game again.
+        /// </summary>
+        public static void Reset(bool keepPrefs = false)
         {
             foreach (var go in objects.Where(o => o.transform.parent == null).ToArray()) DestroyNow(go);
             objects.Clear(); kept.Clear(); behaviours.Clear(); addedOrder.Clear(); pendingStart.Clear();
             coroutines.Clear(); destroyQueue.Clear(); Exceptions.Clear();
             deferDepth = 0; addedCount = 0; sceneToLoad = -1; ActiveScene = -1; FrameCount = 0;
             QuitRequested = false;
-            Time.Reset(); Input.Reset(); Screen.Reset(); PlayerPrefs.DeleteAll();
+            Time.Reset(); Input.Reset(); Screen.Reset();
+            if (!keepPrefs) PlayerPrefs.DeleteAll();
         }
 
         /// <summary>Loads a scene now, as at the end of a frame.</summary>
