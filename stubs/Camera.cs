@@ -7,7 +7,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         /// <summary>The first enabled camera tagged MainCamera on an active object.</summary>
         public static Camera main => EngineHost.LiveObjects.Where(g => g.activeInHierarchy && g.CompareTag("MainCamera"))

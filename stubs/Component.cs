@@ -57,8 +57,6 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
-
-        public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
     }
 
     public sealed class Coroutine

@@ -299,8 +299,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner) => coroutines.RemoveAll(co => co.owner == owner);
-
         static bool Due(Coroutine co) => co.waitingFor is WaitForSeconds ? Time.time >= co.resumeTime : !(co.waitingFor is WaitForFixedUpdate) && FrameCount >= co.resumeFrame;
 
         static void Advance(Coroutine co)

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         /// <summary>Inside a fixed step this is the fixed step's time, as in Unity.</summary>
         public static float time => (float)(inFixedStep ? fixedStepTime : frameTime);
-        public static float fixedTime => (float)fixedStepTime;
 
         internal static void BeginFrame(float delta)
         {
@@ -44,10 +43,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Return = 13,
         Escape = 27,
-        Space = 32,
     }
 
     public static class Input
@@ -93,10 +89,8 @@ namespace UnityEngine
 
     public enum FullScreenMode
     {
-        ExclusiveFullScreen,
-        FullScreenWindow,
-        MaximizedWindow,
-        Windowed,
+        FullScreenWindow = 1,
+        Windowed = 3,
     }
 
     public static class Screen

@@ -92,7 +92,6 @@ namespace UnityEngine
     {
         public Vector3[] positions = new Vector3[2];
 
-        public int positionCount => positions.Length;
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
         public Vector3 GetPosition(int index) => positions[index];
     }
