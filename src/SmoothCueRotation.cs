@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class SmoothCueRotation : MonoBehaviour
 {
-    public static SmoothCueRotation Instance;
+    public static SmoothCueRotation Instance { get; private set; }
 
     [SerializeField]
     private float speed = 10f;

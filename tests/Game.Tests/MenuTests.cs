@@ -234,6 +234,10 @@ public class MenuTests
         Play.Run("MenuOnboarding ShowWindow 1", "key Escape");
         Assert.False(Play.Get<Animator>("Onboarding_luckyWheel").GetBool("Visible"));
         Assert.False(MenuOnboarding.Instance.opened);
+
+        // With nothing left open, the back key quits from the menu.
+        Play.Run("key Escape");
+        Assert.True(EngineHost.QuitRequested);
     }
 
     [Fact]
