@@ -9,7 +9,7 @@ namespace UnityEngine
         public float orthographicSize = 5f;
 
         /// <summary>The first enabled camera tagged MainCamera on an active object.</summary>
-        public static Camera main => EngineHost.LiveObjects.Where(g => g.activeInHierarchy && g.CompareTag("MainCamera"))
+        public static Camera main => EngineHost.Objects.Where(g => g.activeInHierarchy && g.CompareTag("MainCamera"))
             .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 
         public float aspect => (float)Screen.width / Screen.height;

@@ -20,7 +20,6 @@ namespace UnityEngine
         static readonly Dictionary<int, Action> sceneBuilders = new Dictionary<int, Action>();
         static readonly Dictionary<Type, int> executionOrder = new Dictionary<Type, int>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-        static readonly Dictionary<MonoBehaviour, int> addedOrder = new Dictionary<MonoBehaviour, int>();
         static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object target, float time)> destroyQueue = new List<(Object, float)>();
@@ -53,7 +52,7 @@ namespace UnityEngine
         public static void Reset(bool keepPrefs = false)
         {
             foreach (var go in objects.Where(o => o.transform.parent == null).ToArray()) DestroyNow(go);
-            objects.Clear(); kept.Clear(); behaviours.Clear(); addedOrder.Clear(); pendingStart.Clear();
+            objects.Clear(); kept.Clear(); behaviours.Clear(); pendingStart.Clear();
             coroutines.Clear(); destroyQueue.Clear(); Exceptions.Clear();
             deferDepth = 0; addedCount = 0; sceneToLoad = -1; ActiveScene = -1; FrameCount = 0;
             QuitRequested = false;
@@ -94,7 +93,6 @@ namespace UnityEngine
             }
             foreach (var mb in Sorted(pendingStart))
             {
-                if (mb.destroyed) pendingStart.Remove(mb);
                 if (mb.destroyed || !mb.isActiveAndEnabled) continue;
                 pendingStart.Remove(mb);
                 mb.started = true;
@@ -113,8 +111,6 @@ namespace UnityEngine
         }
 
         internal static void RequestSceneLoad(int buildIndex) => sceneToLoad = buildIndex;
-
-        internal static IEnumerable<GameObject> LiveObjects => objects.Where(o => !o.destroyed);
 
         internal static void Register(GameObject go) => objects.Add(go);
 
@@ -135,7 +131,7 @@ namespace UnityEngine
         {
             if (!(c is MonoBehaviour mb)) return;
             behaviours.Add(mb);
-            addedOrder[mb] = addedCount++;
+            mb.addedIndex = addedCount++;
             if (deferDepth == 0 && mb.gameObject.activeInHierarchy) WakeAll(new[] { mb });
         }
 
@@ -207,9 +203,9 @@ namespace UnityEngine
                 foreach (var t in go.transform.SelfAndDescendants(true).ToList())
                 {
                     foreach (var c in t.gameObject.components.ToList()) Remove(c);
-                    t.gameObject.destroyed = true;
                     objects.Remove(t.gameObject);
                     kept.Remove(t.gameObject);
+                    t.gameObject.destroyed = true;
                 }
                 go.transform.parent?.children.Remove(go.transform);
             }
@@ -234,7 +230,7 @@ namespace UnityEngine
         }
 
         static List<MonoBehaviour> Sorted(IEnumerable<MonoBehaviour> list) =>
-            list.OrderBy(mb => executionOrder.TryGetValue(mb.GetType(), out int o) ? o : 0).ThenBy(mb => addedOrder.TryGetValue(mb, out int n) ? n : int.MaxValue).ToList();
+            list.OrderBy(mb => executionOrder.TryGetValue(mb.GetType(), out int o) ? o : 0).ThenBy(mb => mb.addedIndex).ToList();
 
         static void Run(MonoBehaviour mb, string message)
         {
@@ -258,24 +254,24 @@ namespace UnityEngine
             var method = Find(mb.GetType(), name);
             if (method == null) return false;
             var parameters = method.GetParameters();
-            object[] args = null;
-            if (parameters.Length == 1)
-            {
-                var type = parameters[0].ParameterType;
-                object arg = hasValue ? value : null;
-                if (arg != null && !type.IsInstanceOfType(arg))
-                {
-                    arg = type.IsEnum ? Enum.ToObject(type, Convert.ToInt32(arg)) : Convert.ChangeType(arg, type);
-                }
-                args = new[] { arg ?? (type.IsValueType ? Activator.CreateInstance(type) : null) };
-            }
             try
             {
+                object[] args = null;
+                if (parameters.Length == 1)
+                {
+                    var type = parameters[0].ParameterType;
+                    object arg = hasValue ? value : null;
+                    if (arg != null && !type.IsInstanceOfType(arg))
+                    {
+                        arg = type.IsEnum ? Enum.ToObject(type, Convert.ToInt32(arg)) : Convert.ChangeType(arg, type);
+                    }
+                    args = new[] { arg ?? (type.IsValueType ? Activator.CreateInstance(type) : null) };
+                }
                 if (method.Invoke(mb, args) is IEnumerator routine) StartCoroutine(mb, routine);
             }
-            catch (TargetInvocationException e)
+            catch (Exception e)
             {
-                LogException(e.InnerException);
+                LogException(e is TargetInvocationException t ? t.InnerException : e);
             }
             return true;
         }

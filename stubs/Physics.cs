@@ -177,7 +177,7 @@ namespace UnityEngine
         {
             hitInfo = default;
             float best = float.MaxValue;
-            foreach (var collider in EngineHost.LiveObjects.Where(g => g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0).SelectMany(g => g.GetComponents<Collider>()))
+            foreach (var collider in EngineHost.Objects.Where(g => g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0).SelectMany(g => g.GetComponents<Collider>()))
             {
                 if (!collider.enabled || collider.isTrigger) continue;
                 var t = collider.Cast(ray.origin, ray.direction, radius, maxDistance, out var normal);
