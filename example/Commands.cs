@@ -53,7 +53,7 @@ public static class Commands
         }
         var target = Find(words[0]);
         if (target == null || !target.activeInHierarchy) return $"no active object {words[0]}";
-        object value = words.Length > 2 ? Value(words[1], words[2], target) : null;
+        object value = words.Length > 2 ? Value(words[1], words[2], target) : words[1].StartsWith("Event_") ? new AnimationEvent() : null;
         target.SendMessage(words[1], value);
         EngineHost.Frame();
         return null;
@@ -85,7 +85,7 @@ public static class Commands
 
     /// <summary>
     /// A number, true/false, or another object's name: its Collider, or a Collision with it for
-    /// OnCollisionEnter. An animation event (Event_...) carries a blank clip of the typed name.
+    /// OnCollisionEnter. An animation event (Event_...) carries a blank clip of the typed name, if any.
     /// </summary>
     static object Value(string message, string word, GameObject target)
     {
