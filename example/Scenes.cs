@@ -21,11 +21,7 @@ public static class Scenes
 
     static void BuildMenu()
     {
-        MainCamera();
-        Make("PlayerData").Add<PlayerData>();
-        AudioManager();
-        var ui = Canvas();
-        var prefabs = Prefabs();
+        var (ui, prefabs) = Common();
 
         var menu = Make("Menu").Add<Menu>();
         menu.roadmapHand = MakeUI("RoadmapHand", ui);
@@ -55,11 +51,7 @@ public static class Scenes
 
     static void BuildMatch()
     {
-        MainCamera();
-        Make("PlayerData").Add<PlayerData>();
-        AudioManager();
-        var ui = Canvas();
-        var prefabs = Prefabs();
+        var (ui, prefabs) = Common();
         var moveCross = Make("BallMoveCross", prefabs);
         moveCross.Add<SpriteRenderer>();
         moveCross.Add<BallMoveCross>();
@@ -101,8 +93,6 @@ public static class Scenes
         whiteBall.Add<AudioSource>().clip = Clip("Strike");
         var cueController = whiteBall.Add<CueController>();
         cueController.cue = cue;
-        cueController.audioController = Make("AudioController");
-        cueController.cueTextures = new[] { Sprite("Cue0"), Sprite("Cue1") };
         cueController.layerMask = (1 << BallLayer) | (1 << BumperLayer);
         cueController.Set("wrongBallIndicator", wrongBallIndicator).Set("cueParticles", cueParticles);
 
@@ -131,7 +121,6 @@ public static class Scenes
         slider.Add<BoxCollider>().size = new Vector3(1.5f, 4f, 1f);
         for (int i = 0; i < 3; i++) slider.Add<AudioSource>().clip = Clip("SliderClick");
         slider.Add<ShotPowerScript>()
-            .Set("shotColorIndicator", Make("ShotColorIndicator", powerControl.transform, 5.5f, -9.5f))
             .Set("bottomLimit", Make("BottomLimit", powerControl.transform, 5.5f, -11f).transform)
             .cue = Make("SliderCue", powerControl.transform, 5.5f, -8f);
         var rotationControl = Make("RotationControl");
@@ -244,6 +233,15 @@ public static class Scenes
         decoration.Add<ImpulseOnClick>();
     }
 
+    /// <summary>What both scenes begin with: camera, player data, audio, the canvas and the prefabs' root.</summary>
+    static (Transform ui, Transform prefabs) Common()
+    {
+        MainCamera();
+        Make("PlayerData").Add<PlayerData>();
+        AudioManager();
+        return (Canvas(), Prefabs());
+    }
+
     static void MainCamera()
     {
         var camera = Make("MainCamera", null, 0, 0, -10);
@@ -354,7 +352,6 @@ public static class Scenes
             new CueData { name = "Gold", sprite = Sprite("CueGold"), force = 9, aim = 7, stars = 45, particleSystemIndex = 0 },
             new CueData { name = "Legend", sprite = Sprite("CueLegend"), force = 10, aim = 10, stars = 70, particleSystemIndex = 1 },
         };
-        shop.statsBarPrefab = MakeUI("StatsBar", prefabs);
         shop.rowPrefab = CueItem("CueRow", prefabs, true).gameObject;
         shop.content = MakeUI("Content", shop.transform).transform;
         var fade = MakeUI("ShopFade", ui);
@@ -387,9 +384,7 @@ public static class Scenes
         window.Set("content", (RectTransform)content.transform).Set("cuePrefab", CueItem("RoadmapCue", prefabs, false).gameObject)
             .Set("cuesHolder", MakeUI("Cues", content.transform).transform)
             .Set("bar", (RectTransform)MakeUI("Bar", content.transform, 0, 0, 10, 20).transform)
-            .Set("barBG", (RectTransform)MakeUI("BarBG", content.transform, 0, 0, 3000, 20).transform)
-            .Set("barStarPrefab", barStar).Set("barStarsHolder", MakeUI("BarStars", content.transform).transform)
-            .Set("currentStarsText", Text("CurrentStars", window.transform));
+            .Set("barStarPrefab", barStar).Set("barStarsHolder", MakeUI("BarStars", content.transform).transform);
         Button("CloseRoadmap", window.transform, window.CloseWindow);
         return window;
     }
