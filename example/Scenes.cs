@@ -29,17 +29,19 @@ public static class Scenes
 
         var shop = CueShop(ui, prefabs);
         var progress = ProgressWindow(ui, prefabs);
-        var quests = QuestsMenu(ui, true);
+        var quests = QuestsMenu(ui);
         MenuOnboarding(ui);
 
         var wheel = Panel<LuckyWheel>("LuckyWheel", ui);
         wheel.Set("nextSpinText", Text("NextSpinText", wheel.transform));
+        Button("SpinButton", wheel.transform, wheel.Spin);
         PrizeWindow(ui);
         var windows = Windows(ui);
 
         var language = Make("LanguageManager").Add<LanguageManager>();
         Text("TitleText", ui, "title").gameObject.Add<TranslatedText>();
 
+        Button("PlayButton", ui, menu.ClickedPlay);
         Button("ShopButton", ui, shop.OpenShop);
         Button("RoadmapButton", ui, progress.OpenWindow);
         Button("QuestsButton", ui, quests.Open);
@@ -217,7 +219,7 @@ public static class Scenes
         Button("PauseButton", topBar.transform, pause.Open);
         Button("ResumeButton", pause.transform, pause.Close);
         Button("ResetButton", topBar.transform, MakeUI("Reset", topBar.transform).Add<ResetButton>().GoToScene);
-        var quests = QuestsMenu(ui, false);
+        var quests = QuestsMenu(ui);
         questsButton.onClick.AddListener(quests.Open);
         var powerupInfo = Panel<PowerupInfoMenu>("PowerupInfoMenu", ui);
         Button("PowerupInfoButton", ui, powerupInfo.Open);
@@ -389,11 +391,10 @@ public static class Scenes
         return window;
     }
 
-    static QuestsMenu QuestsMenu(Transform ui, bool withQuests)
+    static QuestsMenu QuestsMenu(Transform ui)
     {
         var menu = Panel<QuestsMenu>("QuestsMenu", ui);
         Button("CloseQuests", menu.transform, menu.Close);
-        if (!withQuests) return menu;
         for (int i = 0; i < 3; i++)
         {
             var slot = MakeUI("Quest" + i, menu.transform, 0, 300 - i * 300);

@@ -1,6 +1,7 @@
 using System;
 using TMPro;
 using UnityEngine;
+using Random = UnityEngine.Random;
 
 public class LuckyWheel : Window
 {
@@ -8,6 +9,11 @@ public class LuckyWheel : Window
 
     [Header("References")]
     [SerializeField] private TextMeshProUGUI nextSpinText;
+
+    [Header("Settings")]
+    [SerializeField] private int hoursBetweenSpins = 24;
+
+    private DateTime nextSpin;
 
     private void Awake()
     {
@@ -33,8 +39,36 @@ public class LuckyWheel : Window
 
     public void ResetNextSpin()
     {
-        var delta = LoadNextSpin() - DateTime.Now;
+        nextSpin = LoadNextSpin();
+        UpdateText();
+    }
+
+    /// <summary>
+    /// The spin button. Refused until the next spin is due; otherwise one power-up, numbered in
+    /// PrizeWindow's item order, gets one more in stock and the prize window shows it.
+    /// </summary>
+    public void Spin()
+    {
+        if (LoadNextSpin() > DateTime.Now) return;
+
+        int prize = Random.Range(0, 5);
+        PlayerData.Instance.SetPowerupAmount(prize, PlayerData.Instance.GetPowerupAmount(prize) + 1);
+        SaveNextSpin(DateTime.Now.AddHours(hoursBetweenSpins));
+        ResetNextSpin();
+
+        PrizeWindow.Instance.SetItemType(prize);
+        PrizeWindow.Instance.Show();
+    }
+
+    private void UpdateText()
+    {
+        var delta = nextSpin - DateTime.Now;
         if (delta < TimeSpan.Zero) delta = TimeSpan.Zero;
         nextSpinText.text = ((int)delta.TotalHours).ToString().PadLeft(2, '0') + ":" + delta.Minutes.ToString().PadLeft(2, '0') + ":" + delta.Seconds.ToString().PadLeft(2, '0');
+    }
+
+    void Update()
+    {
+        UpdateText();
     }
 }

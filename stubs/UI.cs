@@ -1,5 +1,6 @@
 // Stand-in for Unity's UI package (UnityEngine.UI Button and Image) and UnityEngine.Events: buttons
-// keep their interactable flag and listeners, images their sprite and fill.
+// keep their interactable flag and listeners (CanvasGroups above them can lock them), images their
+// sprite and fill.
 using System;
 using System.Collections.Generic;
 
@@ -38,10 +39,19 @@ namespace UnityEngine.UI
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
-        /// <summary>A click as the event system would send it: only while interactable.</summary>
+        /// <summary>
+        /// A click as the event system would send it: only while interactable, and while no
+        /// CanvasGroup on it or above it has interactable off.
+        /// </summary>
         public void OnPointerClick()
         {
-            if (isActiveAndEnabled && interactable) onClick.Invoke();
+            if (!isActiveAndEnabled || !interactable) return;
+            for (var t = transform; t != null; t = t.parent)
+            {
+                var group = t.GetComponent<CanvasGroup>();
+                if (group != null && !group.interactable) return;
+            }
+            onClick.Invoke();
         }
     }
 

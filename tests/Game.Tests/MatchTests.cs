@@ -12,7 +12,7 @@ public class MatchTests
     public void G1_StartLevel_LoadsTheSavedLevel()
     {
         Play.Menu(level: 1);
-        Play.Run("scene 1", "wait 0.1");
+        Play.Run("PlayButton OnPointerClick", "wait 0.1");
 
         Assert.Equal(1, Game.currentLevelIndex);
         Assert.Equal(1, Commands.Find("LevelEditorData").transform.childCount);
@@ -32,6 +32,9 @@ public class MatchTests
         Play.Match(tutorialDone: false);
         Assert.True(Tutorial.Instance.tutorialRunning);
         Assert.False(Game.topBarCG.interactable);
+        // The locked top bar refuses its buttons.
+        Play.Run("PauseButton OnPointerClick");
+        Assert.False(PauseMenu.Instance.opened);
 
         Play.Shoot();
 

@@ -154,6 +154,25 @@ public class MenuTests
     }
 
     [Fact]
+    public void QuestClaim_AQuestDoneInTheMatchIsClaimedThere()
+    {
+        Play.Menu();
+        Data.ReachedLevel = 5;
+        SetQuests(51, 117, 120);
+        Play.Run("PlayButton OnPointerClick", "wait 2.5");
+        Play.Shoot();
+        Play.Run("Ball1 OnTriggerEnter Pot0", "wait 1");
+        Assert.Equal(1, Data.GetQuestStatus(0));
+
+        // The match's next start shows the slot as done, and its quests menu claims it.
+        var before = DateTime.Now;
+        Play.Run("ResetButton OnPointerClick", "wait 0.1", "QuestsButton OnPointerClick", "Quest0/Claim OnPointerClick");
+        Assert.True(QuestsMenu.Instance.opened);
+        Assert.Equal(2, Data.GetQuestStatus(0));
+        Assert.InRange(LuckyWheel.LoadNextSpin(), before.AddHours(-2).AddSeconds(-1), DateTime.Now.AddHours(-2));
+    }
+
+    [Fact]
     public void M5_CueShop_LocksSelectionAndTheMatchCue()
     {
         Play.Menu();
@@ -217,11 +236,15 @@ public class MenuTests
     }
 
     [Fact]
-    public void M7_MenuHints_ShowAndCloseWithTheFadeOn()
+    public void M7_MenuHints_ShowInOrderOnceEachAndCloseWithTheFadeOn()
     {
+        // No hint before quests unlock; then the quests hint, at the next load the wheel's, then none.
         Play.Menu();
-        Play.Run("MenuOnboarding ShowWindow 0");
+        Assert.False(MenuOnboarding.Instance.opened);
+        Data.ReachedLevel = 5;
+        Play.Run("scene 0");
         Assert.True(Play.Get<Animator>("Onboarding_quests").GetBool("Visible"));
+        Assert.False(Play.Get<Animator>("Onboarding_luckyWheel").GetBool("Visible"));
         Assert.True(Play.Get<Animator>("MenuOnboarding").GetBool("ShowFade"));
 
         Play.Get<Button>("MenuOnboarding/Fade").interactable = false;
@@ -231,8 +254,12 @@ public class MenuTests
         Play.Run("MenuOnboarding ClickedClose");
         Assert.False(Play.Get<Animator>("Onboarding_quests").GetBool("Visible"));
 
-        Play.Run("MenuOnboarding ShowWindow 1", "key Escape");
-        Assert.False(Play.Get<Animator>("Onboarding_luckyWheel").GetBool("Visible"));
+        Play.Run("scene 0");
+        Assert.True(Play.Get<Animator>("Onboarding_luckyWheel").GetBool("Visible"));
+        Assert.False(Play.Get<Animator>("Onboarding_quests").GetBool("Visible"));
+        Play.Run("key Escape");
+        Assert.False(MenuOnboarding.Instance.opened);
+        Play.Run("scene 0");
         Assert.False(MenuOnboarding.Instance.opened);
 
         // With nothing left open, the back key quits from the menu.
@@ -259,6 +286,29 @@ public class MenuTests
         Assert.Equal("prizePowerShot", Play.Get<TextMeshProUGUI>("PrizeText").text);
         Play.Run("ClosePrize OnPointerClick");
         Assert.False(PrizeWindow.Instance.opened);
+    }
+
+    [Fact]
+    public void LuckyWheelSpin_OncePerDayGivesThePrizeShown()
+    {
+        Play.Menu();
+        string[] prizes = { "MoveBall", "UnblockHoles", "PowerShot", "RemoveWhiteZones", "UnlockColoredHoles" };
+        Play.Run("LuckyWheelButton OnPointerClick", "SpinButton OnPointerClick");
+
+        // Every power-up starts at 2: the prize is the one with 3, and its picture shows.
+        int prize = Enumerable.Range(0, 5).Single(i => Data.GetPowerupAmount(i) == 3);
+        Assert.True(PrizeWindow.Instance.opened);
+        Assert.Equal("Prize" + prizes[prize], Play.Get<Image>("PrizeImage").sprite.name);
+        Assert.InRange(LuckyWheel.LoadNextSpin(), DateTime.Now.AddHours(24).AddSeconds(-2), DateTime.Now.AddHours(24));
+
+        Play.Run("SpinButton OnPointerClick");
+        Assert.Equal(11, Enumerable.Range(0, 5).Sum(Data.GetPowerupAmount));
+
+        var shown = Play.Get<TextMeshProUGUI>("NextSpinText").text;
+        Assert.StartsWith("23:59:", shown);
+        System.Threading.Thread.Sleep(1100);
+        Play.Run("wait 0.02");
+        Assert.True(string.CompareOrdinal(Play.Get<TextMeshProUGUI>("NextSpinText").text, shown) < 0);
     }
 
     [Fact]

@@ -28,7 +28,7 @@ static class Play
     public static void Match(int level = 0, bool tutorialDone = true)
     {
         Menu(level, tutorialDone);
-        Run("scene 1", "wait 2.5");
+        Run("PlayButton OnPointerClick", "wait 2.5");
     }
 
     public static string[] Run(params string[] lines) => lines.Select(Commands.Execute).Where(o => o != null).ToArray();
