@@ -283,9 +283,6 @@ public class CueController : MonoBehaviour
         }
 
         Vector3 dir = GameManager.Instance.balls[index].transform.position - cueHolder.transform.position;
-        // The direction is taken in the target ball's local space before the angle is computed.
-        dir = GameManager.Instance.balls[index].transform.InverseTransformDirection(dir);
-      
         var angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg + 180f;
         SetRotation(angle);
     }

@@ -74,9 +74,9 @@ public class GameProgressBar : MonoBehaviour
 
 	public int AddScore(int s)
 	{
-		// Scores cap at twoStarsScore, so the third star comes only from the extra star. Returns
-		// the actual change, which is negative for negative s.
-		int max = Mathf.Min(score + s, twoStarsScore);
+		// Scores cap at twoStarsScore, so the third star comes only from the extra star, which a
+		// later gain keeps. Returns the actual change, which is negative for negative s.
+		int max = Mathf.Min(score + s, Mathf.Max(score, twoStarsScore));
 		int diff = max - score;
 		this.score = max;
 		return diff;

@@ -46,10 +46,10 @@ public class LevelDataCopy : MonoBehaviour
         for (int i = 0; i < arr.Length; i++)
         {
             LevelData levelData = transform.GetChild(i).GetComponent<LevelData>();
-            // A child without LevelData gets one, so the check below always passes.
+            // A child without LevelData gets one; a null slot, saved from such a child, is skipped.
             if (levelData == null) levelData = transform.GetChild(i).gameObject.AddComponent<LevelData>();
 
-            if (levelData)
+            if (levelData && arr[i] != null)
             {
                 levelData.levelDataForMenu = arr[i].levelDataForMenu;
                 levelData.tries = arr[i].tries;

@@ -53,6 +53,6 @@ public class PrizeWindow : MonoBehaviour
         itemImage.sprite = sprite;
         itemText.text = desc;
         // The Localize term is set as well, so a later language change keeps the same text.
-        itemText.GetComponent<Localize>().SetTerm(desc);
+        itemText.GetComponent<Localize>().SetTerm(items[type].desc.mTerm);
     }
 }

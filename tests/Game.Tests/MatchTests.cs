@@ -83,8 +83,10 @@ public class MatchTests
         Assert.Equal("Ball8", CueController.Instance.aimingAtBall.name);
         Assert.True(Play.Active("WrongBallIndicator"));
 
-        // After a turn the cue aims at the nearest ball left: Ball10 once Ball1 is potted.
+        // After a turn the cue aims at the nearest ball left: Ball10 once Ball1 is potted, however
+        // far Ball10 has rolled round.
         Play.Shoot();
+        Commands.Find("Ball10").transform.rotation = Quaternion.Euler(0, 0, 90);
         Play.Run("Ball1 OnTriggerEnter Pot0", "wait 1.5");
         Assert.Equal(193.15f, holder.eulerAngles.z, 1);
     }
@@ -198,7 +200,12 @@ public class MatchTests
         Assert.Equal(2, Play.Field<int>(Game, "currentMultiplierIndex"));
         Assert.Equal(2, GameProgressBar.Instance.GetEarnedStarsCount());
         Assert.Equal(3, GameProgressBar.Instance.GetEarnedStarsCount(true));
-        GameProgressBar.Instance.AddScore(-150);
+
+        // A gain after the extra star keeps the third star.
+        GameProgressBar.Instance.AddExtraStar();
+        Assert.Equal(0, GameProgressBar.Instance.AddScore(100));
+        Assert.Equal(3, GameProgressBar.Instance.GetEarnedStarsCount());
+        GameProgressBar.Instance.AddScore(-250);
         Assert.Equal(1, GameProgressBar.Instance.GetEarnedStarsCount());
     }
 
