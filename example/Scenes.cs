@@ -362,11 +362,11 @@ public static class Scenes
         return shop;
     }
 
-    static CueItem2 CueItem(string name, Transform parent, bool selectable)
+    static CueItem CueItem(string name, Transform parent, bool selectable)
     {
         var go = MakeUI(name, parent, 0, 0, 900, 240);
         go.Add<CanvasGroup>();
-        var item = go.Add<CueItem2>();
+        var item = go.Add<CueItem>();
         item.Set("nameText", Text("Name", go.transform)).Set("cueImage", MakeUI("CueImage", go.transform).Add<Image>())
             .Set("forceFill", MakeUI("ForceFill", go.transform).Add<Image>()).Set("aimFill", MakeUI("AimFill", go.transform).Add<Image>());
         item.selectedHighlight = MakeUI("Selected", go.transform);

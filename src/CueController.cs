@@ -67,7 +67,7 @@ public class CueController : MonoBehaviour
         SetRotation(targetRotation);
     }
 
-    public void ChangeCueImage(CueItem2 cueItem)
+    public void ChangeCueImage(CueItem cueItem)
     {
         cue.GetComponent<SpriteRenderer>().sprite = cueItem.data.sprite;
         for (int i = 0; i < cueParticles.Length; i++)

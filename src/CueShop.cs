@@ -18,7 +18,7 @@ public class CueShop : MonoBehaviour
     [HeaderAttribute("References")]
     public GameObject rowPrefab;
     public Transform content;
-    [HideInInspector] public List<CueItem2> cues = new List<CueItem2>();
+    [HideInInspector] public List<CueItem> cues = new List<CueItem>();
     public Animator shopFade;
 
     public static CueShop Instance { get; private set; }
@@ -45,7 +45,7 @@ public class CueShop : MonoBehaviour
             GameObject row = Instantiate(rowPrefab, Vector2.zero, Quaternion.identity, content);
             row.GetComponent<RectTransform>().anchoredPosition = pos;
             row.transform.SetLocalZ(0);
-            CueItem2 item = row.GetComponent<CueItem2>();
+            CueItem item = row.GetComponent<CueItem>();
             item.data = initialCueDatas[i];
             item.UpdateValues();
             cues.Add(item);
@@ -62,7 +62,7 @@ public class CueShop : MonoBehaviour
         content.GetComponent<RectTransform>().SetAnchoredY(-1000);
     }
 
-    public int GetIndexOfCue(CueItem2 cue)
+    public int GetIndexOfCue(CueItem cue)
     {
         for (int i = 0; i < cues.Count; i++)
         {
@@ -75,7 +75,7 @@ public class CueShop : MonoBehaviour
         return -1;
     }
 
-    public void SelectCue(CueItem2 cue)
+    public void SelectCue(CueItem cue)
     {
         int cueIndex = GetIndexOfCue(cue);
         // Starts at -1, so the first selection always gets through.

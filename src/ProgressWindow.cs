@@ -18,7 +18,7 @@ public class ProgressWindow : MonoBehaviour
     [SerializeField]
     private Transform cuesHolder;
 
-    private List<CueItem2> cues = new List<CueItem2>();
+    private List<CueItem> cues = new List<CueItem>();
 
     [Space]
     [SerializeField]
@@ -140,7 +140,7 @@ public class ProgressWindow : MonoBehaviour
             cue.GetComponent<RectTransform>().anchoredPosition = new Vector3(x, 240 * (top ? 1 : -1), 0);
             cue.GetComponent<RectTransform>().SetLocalZ(0);
 
-            var item = cue.GetComponent<CueItem2>();
+            var item = cue.GetComponent<CueItem>();
             item.data = cueDatas[i];
             item.UpdateValues();
             cues.Add(item);
