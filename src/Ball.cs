@@ -65,7 +65,7 @@ public class Ball : MonoBehaviour
     }
     void Start()
     {
-        GameObject ballMoveCrossInstance = Instantiate(GameManager.Instance.ballMoveCrossPrefab, this.transform);
+        Instantiate(GameManager.Instance.ballMoveCrossPrefab, this.transform);
         ballMoveCross = GetComponentInChildren<BallMoveCross>(true);
         ballMoveCross.transform.localPosition = new Vector3(0, 0, -1);
         GameObject ballGrabObject = Instantiate(GameManager.Instance.ballGrabPrefab, this.transform);
@@ -103,17 +103,17 @@ public class Ball : MonoBehaviour
             }
 
             var maxTicksTimeInSeconds = 0.5f;
-            var minDistance = 0.07f;
+            var minSqrDistance = 0.07f;
             // The squared threshold 0.07 means the ball must stay within about 0.26 units of the
             // sample to be treated as stalled.
             if (_positionAtTime.Item2 > 0 && Time.time - _positionAtTime.Item2 > maxTicksTimeInSeconds)
             {
-                if ((_positionAtTime.Item1 - transform.localPosition).sqrMagnitude < minDistance)
+                if ((_positionAtTime.Item1 - transform.localPosition).sqrMagnitude < minSqrDistance)
                     ballInMovement = false;
             }
             // The sample is replaced when missing, older than 0.5 s, or left behind. So the stall
             // check only trips when the ball stays within range for the whole window.
-            if (_positionAtTime.Item2 <= 0 || Time.time - _positionAtTime.Item2 > maxTicksTimeInSeconds || (_positionAtTime.Item1 - transform.localPosition).sqrMagnitude >= minDistance)
+            if (_positionAtTime.Item2 <= 0 || Time.time - _positionAtTime.Item2 > maxTicksTimeInSeconds || (_positionAtTime.Item1 - transform.localPosition).sqrMagnitude >= minSqrDistance)
             {
                 _positionAtTime = (transform.localPosition, Time.time);
             }
@@ -305,11 +305,7 @@ public class Ball : MonoBehaviour
     Vector3? GetBounceDirection()
     {
         if (CueController.Instance.bounceDirection != null)
-        {
-            Vector3 _bounceDir = CueController.Instance.bounceDirection.Value;
-            _bounceDir = _bounceDir.normalized;
-            return _bounceDir.normalized;
-        }
+            return CueController.Instance.bounceDirection.Value.normalized;
         else
             return null;
     }
@@ -341,7 +337,7 @@ public class Ball : MonoBehaviour
                     rb.angularVelocity = Vector3.zero;
                     rb.position = lastStationaryPosition;
                     rb.velocity = GetBounceDirection().Value * rb.velocity.magnitude;
-                    StartCoroutine(cf(collision.collider));
+                    StartCoroutine(TriggerWhileSeparating(collision.collider));
                 }
             }
             // This is set even when no scripted direction exists, so later contacts in the shot
@@ -360,11 +356,10 @@ public class Ball : MonoBehaviour
         {
             if (!poted)
             {
-                float _vol = rb.velocity.magnitude;
                 audioSource.clip = GameManager.Instance.clip_ball_bumper_1;
                 // Volume is speed divided by 4, for example speed 2 gives 0.5, and speed 4 or more
                 // gives full volume.
-                audioSource.volume = Mathf.Clamp(_vol / 4f, 0f, 1f);
+                audioSource.volume = Mathf.Clamp(rb.velocity.magnitude / 4f, 0f, 1f);
                 audioSource.PlaySound(null, -1f);
             }
         }
@@ -382,13 +377,13 @@ public class Ball : MonoBehaviour
                         // Only the white ball is redirected. Its own collider is a trigger for one
                         // physics step so it does not hit the bumper again at once.
                         rb.velocity = GetBumperBounceDirection().Value * collision.relativeVelocity.magnitude;
-                        IEnumerator CInvert()
+                        IEnumerator TriggerForOneStep()
                         {
                             ownCollider.isTrigger = true;
                             yield return new WaitForFixedUpdate();
                             ownCollider.isTrigger = false;
                         }
-                        StartCoroutine(CInvert());
+                        StartCoroutine(TriggerForOneStep());
 
                     }
 
@@ -443,7 +438,7 @@ public class Ball : MonoBehaviour
     /// The trigger window lasts 1 step, plus 2 more below speed 2, plus 1 more below speed 1.
     /// Slower balls need longer to separate.
     /// </summary>
-    IEnumerator cf(Collider col)
+    IEnumerator TriggerWhileSeparating(Collider col)
     {
         col.isTrigger = true;
         yield return new WaitForFixedUpdate();
