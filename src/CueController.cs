@@ -296,23 +296,23 @@ public class CueController : MonoBehaviour
     {
         if (!GameManager.Instance.movingBall && !GameManager.Instance.ballsInMovement)
         {
-            float yRotation = 0;
+            float zRotation = 0;
             if (displayTouched & !isFirstTouch)
             {
                 if (Mathf.Abs(Input.GetAxis("Mouse X")) > Mathf.Abs(Input.GetAxis("Mouse Y")))
                 {
-                    yRotation = Input.GetAxis("Mouse X");
+                    zRotation = Input.GetAxis("Mouse X");
                     if (camera.ScreenToWorldPoint(Input.mousePosition).y > transform.position.y)
                     {
-                        yRotation *= -1;
+                        zRotation *= -1;
                     }
                 }
                 else
                 {
-                    yRotation = Input.GetAxis("Mouse Y");
+                    zRotation = Input.GetAxis("Mouse Y");
                     if (camera.ScreenToWorldPoint(Input.mousePosition).x < transform.position.x)
                     {
-                        yRotation *= -1;
+                        zRotation *= -1;
                     }
                 }
             }
@@ -322,25 +322,25 @@ public class CueController : MonoBehaviour
             }
             if (displayTouched)
             {
-                targetRotation += yRotation * 0.6f;
+                targetRotation += zRotation * 0.6f;
             }
         }
     }
 
-    public void AddRotation(float yRotation)
+    public void AddRotation(float zRotation)
     {
-        targetRotation += yRotation;
+        targetRotation += zRotation;
     }
 
     /// <summary>
     /// Sets both the target and the actual rotation, so the cue jumps instead of sweeping there
     /// through the lerp.
     /// </summary>
-    public void SetRotation(float yRotation)
+    public void SetRotation(float zRotation)
     {
-        targetRotation = yRotation;
+        targetRotation = zRotation;
         var r = cueHolder.transform.rotation;
-        r.eulerAngles = new Vector3(r.eulerAngles.x, r.eulerAngles.y, yRotation);
+        r.eulerAngles = new Vector3(r.eulerAngles.x, r.eulerAngles.y, zRotation);
         cueHolder.transform.rotation = r;
     }
 
@@ -371,9 +371,7 @@ public class CueController : MonoBehaviour
             endPosition = ray.origin + ray.direction.normalized * hitInfo.distance;
             endPosition.z = 0;
             circle.transform.position = endPosition;
-            Vector3 p = endPosition;
-            p.z = 0;
-            lineRenderer.SetPosition(1, p);
+            lineRenderer.SetPosition(1, endPosition);
             circle.enabled = true;
             if (hitInfo.transform.tag.Contains("Ball"))
             {
@@ -461,8 +459,7 @@ public class CueController : MonoBehaviour
         endPosition.z = 0;
         Vector3 end = hitFrom - endPosition;
         bounceDirection = end;
-        Ray ray2 = new Ray(hitFrom, end);
-        Vector3 lineBounce = ray2.origin + end.normalized * currentAim;
+        Vector3 lineBounce = hitFrom + end.normalized * currentAim;
         lineBounce.z = 0;
         lineRenderer3.SetPosition(1, lineBounce);
 
