@@ -13,10 +13,8 @@ public class FPSMeter : MonoBehaviour
 
     public void Update()
     {
-        float current = 0;
         // This shows the rate for a single frame with no averaging, so the value jumps about.
-        current = (int)(1f / Time.unscaledDeltaTime);
-        avgFrameRate = (int)current;
+        avgFrameRate = (int)(1f / Time.unscaledDeltaTime);
         display_Text.text = avgFrameRate.ToString() + " FPS";
     }
 }

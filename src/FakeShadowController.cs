@@ -29,9 +29,9 @@ public class FakeShadowController : MonoBehaviour
 
     private void Update()
     {
-        var vtt = transform.position - table.transform.position;
-        vtt = vtt.normalized * 0.04f;
-        var shadowpos = transform.position + vtt;
+        var offset = transform.position - table.transform.position;
+        offset = offset.normalized * 0.04f;
+        var shadowpos = transform.position + offset;
         shadowpos.z = transform.position.z;
         shadow.transform.position = shadowpos;
     }

@@ -47,11 +47,8 @@ public class PrizeWindow : MonoBehaviour
     public void SetItemType(int type)
     {
         // type must be a valid index into items, or this throws.
-        string desc = items[type].desc;
-        Sprite sprite = items[type].sprite;
-
-        itemImage.sprite = sprite;
-        itemText.text = desc;
+        itemImage.sprite = items[type].sprite;
+        itemText.text = items[type].desc;
         // The Localize term is set as well, so a later language change keeps the same text.
         itemText.GetComponent<Localize>().SetTerm(items[type].desc.mTerm);
     }
