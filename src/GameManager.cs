@@ -268,7 +268,6 @@ public class GameManager : MonoBehaviour
 		Onboarding.Instance.OnStartedLevel(PlayerPrefs.GetInt("LevelIndex", 0));
 
 		currentLevel = level;
-		LevelData levelData = level.GetComponent<LevelData>();
 
 		List<GameObject> ballList = new List<GameObject>();
 		List<GameObject> whiteZoneList = new List<GameObject>();
@@ -324,15 +323,15 @@ public class GameManager : MonoBehaviour
 		}
 
 
-		whiteBall.transform.position = levelData.whiteBallPos;
+		whiteBall.transform.position = level.whiteBallPos;
 		GameProgressBar.Instance.ResetScore();
 
-		maxTries = levelData.tries;
+		maxTries = level.tries;
 		triesText.SetTriesLeft(maxTries, true);
 
-		levelData.UpdateTablePots(ballTypesInLevel);
+		level.UpdateTablePots(ballTypesInLevel);
 
-		tableGraphics.UpdateGraphics(levelData);
+		tableGraphics.UpdateGraphics(level);
 
 		PowerupManager.Instance.DisableAllPowerups();
 
@@ -625,20 +624,20 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	bool CheckAllBallsPoted()
     {
-		bool noEnemyBall = false;
+		bool enemyBallLeft = false;
         for (int i = 0; i < balls.Length; i++)
         {
 			if (balls[i] != whiteBall)
             {
 				if (!balls[i].GetComponent<Ball>().poted)
                 {
-					noEnemyBall = true;
+					enemyBallLeft = true;
 					break;
 				}
             }
         }
 
-		return !noEnemyBall;
+		return !enemyBallLeft;
     }
 
 	/// <summary>

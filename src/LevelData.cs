@@ -53,20 +53,20 @@ public class LevelData : MonoBehaviour
     {
 			for (int i = 0; i < potTypes.Length; i++)
 			{
-				var foundIndex = potTypes[i];
+				var potType = potTypes[i];
 
 				// Types 2 and up switch to the +8 variant when the level holds ball number type +
 				// 7. Example: type 3 becomes 11 if Ball10 is present. A null set leaves every type
 				// unchanged.
-				if (foundIndex >= 2 && ballNumbers != null)
+				if (potType >= 2 && ballNumbers != null)
 				{
-					if (ballNumbers.Contains(foundIndex + 8 - 1))
+					if (ballNumbers.Contains(potType + 8 - 1))
 					{
-						foundIndex += 8;
+						potType += 8;
 					}
 				}
 
-				GameManager.Instance.pots[i].SetType(foundIndex, true);
+				GameManager.Instance.pots[i].SetType(potType, true);
 			}
 	}
 

@@ -116,22 +116,22 @@ public class PlayerData : MonoBehaviour
                 Menu.Instance?.UpdateQuestsExclamationMark();
 
             // Prepare quests
-            HashSet<int> choosenQuestIds = new HashSet<int>();
+            HashSet<int> chosenQuestIds = new HashSet<int>();
             for (int i = 0; i < 3; i++)
             {
                 // Each renewed slot starts at status 0.
                 SetQuestStatus(i, 0);
                 // Slot 0 draws from -1..6, since the int Range excludes its upper bound, and a -1
                 // is redrawn from 51..57. Slots 1 and 2 draw from 100..121.
-                Func<int> questTypeMethod = i == 0 ? (() => { int questId = Random.Range(-1, 7); if(questId == -1) questId = Random.Range(51, 58); return questId; }) : (Func<int>)(() => Random.Range(100, 122));
-                int rng;
+                Func<int> questTypeMethod = i == 0 ? (() => { int questId = Random.Range(-1, 7); if(questId == -1) questId = Random.Range(51, 58); return questId; }) : (() => Random.Range(100, 122));
+                int drawnQuestId;
                 // Loops until a draw is neither already chosen nor restricted. The allowed pools
                 // stay larger than three, so the loop ends.
                 do
                 {
-                    rng = questTypeMethod();
+                    drawnQuestId = questTypeMethod();
                     // Eliminate choosing the same quest twice
-                    if (choosenQuestIds.Contains(rng))
+                    if (chosenQuestIds.Contains(drawnQuestId))
                         continue;
                     // Restrict new quest types
                     if (ReachedLevel < 10)
@@ -157,14 +157,14 @@ public class PlayerData : MonoBehaviour
                         restrictedQuests.Add(116);
                         restrictedQuests.Add(119);
 
-                        if (restrictedQuests.Contains(rng))
+                        if (restrictedQuests.Contains(drawnQuestId))
                             continue;
                     }
                     break;
                 }
                 while (true);
-                SetQuest(i, rng);
-                choosenQuestIds.Add(rng);
+                SetQuest(i, drawnQuestId);
+                chosenQuestIds.Add(drawnQuestId);
             }
 
             // Raised only after all three slots have been written, so subscribers read a complete
