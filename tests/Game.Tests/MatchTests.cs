@@ -3,13 +3,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The match jobs G1 to G15, played as the example host plays them.</summary>
+/// <summary>The match, played as the example host plays it.</summary>
 public class MatchTests
 {
     static GameManager Game => GameManager.Instance;
 
     [Fact]
-    public void G1_StartLevel_LoadsTheSavedLevel()
+    public void StartLevel_LoadsTheSavedLevel()
     {
         Play.Menu(level: 1);
         Play.Run("PlayButton OnPointerClick", "wait 0.1");
@@ -27,7 +27,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void G2_Tutorial_TheFirstShotEndsItForGood()
+    public void Tutorial_TheFirstShotEndsItForGood()
     {
         Play.Match(tutorialDone: false);
         Assert.True(Tutorial.Instance.tutorialRunning);
@@ -45,7 +45,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void G3_Aim_GuideLinesFollowTheSphereCast()
+    public void Aim_GuideLinesFollowTheSphereCast()
     {
         Play.Match();
         var cue = CueController.Instance;
@@ -92,7 +92,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void G4_Shoot_PullingAndReleasingStrikesAlongTheCue()
+    public void Shoot_PullingAndReleasingStrikesAlongTheCue()
     {
         Play.Match();
         // Released with no pull: no shot, no try spent.
@@ -120,7 +120,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void G5_PotsAndContacts()
+    public void PotsAndContacts()
     {
         Play.Match(level: 1);
         PlayerPrefs.SetInt("Quest1", 101);
@@ -162,7 +162,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void G6_EndOfTurn_MultiplierGrowsWithThePottedBalls()
+    public void EndOfTurn_MultiplierGrowsWithThePottedBalls()
     {
         Play.Match(level: 1);
         Play.Shoot();
@@ -226,7 +226,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void G7_Win_SavesStarsThenShowsTheResult()
+    public void Win_SavesStarsThenShowsTheResult()
     {
         Play.Menu();
         PlayerPrefs.SetInt("LevelScore0", 1);
@@ -254,7 +254,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void G8_Loss_TheBackKeyPressesOkAndTheLevelIsPlayedAgain()
+    public void Loss_TheBackKeyPressesOkAndTheLevelIsPlayedAgain()
     {
         Play.Match(level: 1);
         Play.Shoot();
@@ -269,7 +269,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void G9_Retry_ReloadsTheSameLevel()
+    public void Retry_ReloadsTheSameLevel()
     {
         Play.Match(level: 1);
         Play.Shoot();
@@ -282,7 +282,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void G10_PowerUps_MoveBallAndUnblockHoles()
+    public void PowerUps_MoveBallAndUnblockHoles()
     {
         Play.Match(level: 1);
         Play.Run("Powerup0 OnPointerClick");
@@ -337,7 +337,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void G11_Hud_StarsLinesTriesAndMultiplier()
+    public void Hud_StarsLinesTriesAndMultiplier()
     {
         Play.Match(level: 1);
         // firstStar 150 shows marker lines 0 to 3.
@@ -361,7 +361,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void G12_Hints_BlockAimingAndCloseOnlyWithTheFadeOn()
+    public void Hints_BlockAimingAndCloseOnlyWithTheFadeOn()
     {
         Play.Match(level: 3);
         Assert.True(Play.Get<Animator>("Onboarding_cross").GetBool("Visible"));
@@ -405,7 +405,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void G13_WindowsAndTheBackKey()
+    public void WindowsAndTheBackKey()
     {
         Play.Match();
         Play.Run("key Escape");
@@ -428,7 +428,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void G14_Sound_PlaysOnlyWhileOnAndTheTogglesAreSaved()
+    public void Sound_PlaysOnlyWhileOnAndTheTogglesAreSaved()
     {
         Play.Match();
         Play.Run("PauseButton OnPointerClick");
@@ -453,7 +453,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void G15_Dressing()
+    public void Dressing_CameraShadowsMoveCrossAndEffects()
     {
         Play.Match();
         Assert.Equal(12.89f, Camera.main.orthographicSize, 2);

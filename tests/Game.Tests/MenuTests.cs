@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The menu jobs M1 to M9, played in scene 0 (M3 with a shot in scene 1).</summary>
+/// <summary>The menu, played in scene 0 (quest completion with a shot in scene 1).</summary>
 public class MenuTests
 {
     static PlayerData Data => PlayerData.Instance;
@@ -19,7 +19,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M1_PlayerData_FirstLaunchWipesAndValuesLoadAndSave()
+    public void PlayerData_FirstLaunchWipesAndValuesLoadAndSave()
     {
         Commands.Start();
         PlayerPrefs.SetInt("ReachedLevel", 7);
@@ -47,7 +47,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M2_DailyQuests_RenewAtNoonOrMidnight()
+    public void DailyQuests_RenewAtNoonOrMidnight()
     {
         Play.Menu();
         var now = DateTime.Now;
@@ -95,7 +95,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M3_QuestCompletion_APottedBallsShotCompletesItsSlots()
+    public void QuestCompletion_APottedBallsShotCompletesItsSlots()
     {
         Play.Menu(level: 1);
         SetQuests(51, 117, 120);
@@ -133,7 +133,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M4_QuestClaim_MovesTheNextSpinEarlierOnce()
+    public void QuestClaim_MovesTheNextSpinEarlierOnce()
     {
         Play.Menu();
         Data.SetQuestStatus(0, 1);
@@ -173,7 +173,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M5_CueShop_LocksSelectionAndTheMatchCue()
+    public void CueShop_LocksSelectionAndTheMatchCue()
     {
         Play.Menu();
         // A row per cue but the last, each a copy with its own texts.
@@ -204,7 +204,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M6_Roadmap_MarksAndFillBetweenPrices()
+    public void Roadmap_MarksAndFillBetweenPrices()
     {
         Play.Menu();
         var bar = Play.Get<RectTransform>("ProgressWindow/Content/Bar");
@@ -236,7 +236,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M7_MenuHints_ShowInOrderOnceEachAndCloseWithTheFadeOn()
+    public void MenuHints_ShowInOrderOnceEachAndCloseWithTheFadeOn()
     {
         // No hint before quests unlock; then the quests hint, at the next load the wheel's, then none.
         Play.Menu();
@@ -268,7 +268,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M8_LuckyWheelAndPrizes()
+    public void LuckyWheelAndPrizes()
     {
         Play.Menu();
         Assert.Equal("00:00:00", Play.Get<TextMeshProUGUI>("NextSpinText").text);
@@ -312,7 +312,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M9_Localization_TermsAndTranslatedTexts()
+    public void Localization_TermsAndTranslatedTexts()
     {
         Play.Menu();
         Assert.Equal("q" + Data.GetQuest(2), Play.Get<Localize>("Quest2/Description").Term);

@@ -3,11 +3,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The editor tools (T1 to T3), called as the editor calls them, and the helpers (T4).</summary>
+/// <summary>The editor tools, called as the editor calls them, and the helpers.</summary>
 public class ToolTests
 {
     [Fact]
-    public void T1_LevelCopy_SavesAndLoadsTheLevels()
+    public void LevelCopy_SavesAndLoadsTheLevels()
     {
         Play.Menu();
         // Saved in edit mode: the scene is built, nothing has started.
@@ -30,7 +30,7 @@ public class ToolTests
     }
 
     [Fact]
-    public void T2_IncrementPotType_CyclesThroughZeroToSeven()
+    public void IncrementPotType_CyclesThroughZeroToSeven()
     {
         Play.Match(level: 3);
         Play.Run("Level3 IncrementPotType 2");
@@ -41,7 +41,7 @@ public class ToolTests
     }
 
     [Fact]
-    public void T3_DataTools_ResetDataAndForceExpireQuests()
+    public void DataTools_ResetDataAndForceExpireQuests()
     {
         Play.Menu();
         PlayerData.Instance.SetQuestStatus(1, 2);
@@ -54,7 +54,7 @@ public class ToolTests
     }
 
     [Fact]
-    public void T4_Helpers()
+    public void Helpers_BallNamesScreenToWorldDelayedCallAndSound()
     {
         Assert.Equal("Ball Yellow Striped", GameStrings.BallTagsToNames["Ball9"]);
         Assert.Equal("Ball Black ", GameStrings.BallTagsToNames["Ball8"]);
