@@ -46,7 +46,7 @@ public class MenuOnboarding : MonoBehaviour
         animator.SetBool("ShowFade", false);
     }
 
-    private void SetWindowAnimatorVisibility(MenuOnboardingWindow window, bool bl)
+    private void SetWindowAnimatorVisibility(MenuOnboardingWindow window, bool visible)
     {
         // A value with no case leaves this null and the SetBool call throws.
         Animator a = null;
@@ -55,7 +55,7 @@ public class MenuOnboarding : MonoBehaviour
             case MenuOnboardingWindow.QUESTS: a = questsAnimator; break;
             case MenuOnboardingWindow.LUCKYWHEEL: a = luckyWheelAnimator; break;
         }
-        a.SetBool("Visible", bl);
+        a.SetBool("Visible", visible);
     }
     
 

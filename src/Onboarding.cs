@@ -101,7 +101,7 @@ public class Onboarding : MonoBehaviour
         animator.SetBool("ShowFade", false);
     }
 
-    private void SetWindowAnimatorVisibility(OnboardingWindow window, bool bl)
+    private void SetWindowAnimatorVisibility(OnboardingWindow window, bool visible)
     {
         // A value with no case leaves this null and the SetBool call throws.
         Animator a = null;
@@ -116,7 +116,7 @@ public class Onboarding : MonoBehaviour
             case OnboardingWindow.COLOR2: a = color2Animator; break;
             case OnboardingWindow.WHITEZONE: a = whiteZoneAnimator; break;
         }
-        a.SetBool("Visible", bl);
+        a.SetBool("Visible", visible);
     }
     
 
